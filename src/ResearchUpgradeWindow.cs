@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using GameItem = StaticGridItem;
 
 /// <summary>
 /// Upgrade window for one research item. Only the panel in windows matching the item's type is

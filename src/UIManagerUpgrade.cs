@@ -151,7 +151,7 @@ public class UIManagerUpgrade : MonoBehaviour {
     void printGrid() {
         print("-------------");
         print(((Hull)Properties.data.savedData.staticGridItems[hullId][Properties.data.savedData.selectedHull]).gridSize);
-        for (int j = ((Hull)Properties.data.savedData.staticGridItems[hullId][Properties.data.savedData.selectedHull]).gridSize - 1; j >= 0; j--) {
+        for (int j = (int)((Hull)Properties.data.savedData.staticGridItems[hullId][Properties.data.savedData.selectedHull]).gridSize - 1; j >= 0; j--) {
             string row = string.Empty;
             for (int i = 0; i<((Hull)Properties.data.savedData.staticGridItems[hullId][Properties.data.savedData.selectedHull]).gridSize; i++) {
 

@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Plays the example's scenes through its commands, each test in a save folder of its own.
+static class Play
+{
+    public static string dir;
+
+    public static void start()
+    {
+        dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Game.Start(dir);
+    }
+
+    // Runs the commands and gives what the last one printed; no script may have thrown.
+    public static string run(params string[] commands)
+    {
+        string said = string.Empty;
+        foreach (string command in commands)
+        {
+            said = Game.Execute(command);
+        }
+        Assert.Empty(Runtime.exceptions);
+        return said;
+    }
+
+    public static SaveData save => Properties.data.savedData;
+
+    // Slot 0's first visit jumps to day 1's dig; this goes back to the upgrade screen instead.
+    public static void toUpgradeScreen(bool finishTutorial)
+    {
+        start();
+        run("click Slot0 startGame 0", "load 2");
+        if (finishTutorial)
+        {
+            run("click Popup7 closePopup");
+        }
+    }
+
+    // Puts block `id` in the world at (x, y) and waits until the ship comes near enough to load it.
+    public static Collider2D block(int x, int y, byte id)
+    {
+        Object.FindObjectOfType<WorldGen>().worldNum[x, y] = id;
+        for (int i = 0; i < 500; i++)
+        {
+            Collider2D found = Object.FindObjectsOfType<BoxCollider2D>().FirstOrDefault(c => c.transform.position == new Vector3(x, -y, 0) && c.name == id + string.Empty);
+            if (found != null)
+            {
+                return found;
+            }
+            run("wait 0.02");
+        }
+        throw new InvalidOperationException("block never loaded");
+    }
+
+    // The money one hit of the block pays.
+    public static long pay(Collider2D block)
+    {
+        long before = HeroManager.staticHero.moneyFromRun;
+        HeroManager.staticHero.blockHit(block);
+        return HeroManager.staticHero.moneyFromRun - before;
+    }
+}
