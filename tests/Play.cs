@@ -43,20 +43,25 @@ static class Play
         }
     }
 
-    // Puts block `id` in the world at (x, y) and waits until the ship comes near enough to load it.
-    public static Collider2D block(int x, int y, byte id)
+    // Puts each block (x, y, id) in the world, then waits until the falling ship comes near enough
+    // to load them all.
+    public static Collider2D[] blocks(params (int x, int y, byte id)[] cells)
     {
-        Object.FindObjectOfType<WorldGen>().worldNum[x, y] = id;
+        foreach ((int x, int y, byte id) in cells)
+        {
+            Object.FindObjectOfType<WorldGen>().worldNum[x, y] = id;
+        }
         for (int i = 0; i < 500; i++)
         {
-            Collider2D found = Object.FindObjectsOfType<BoxCollider2D>().FirstOrDefault(c => c.transform.position == new Vector3(x, -y, 0) && c.name == id + string.Empty);
-            if (found != null)
+            BoxCollider2D[] all = Object.FindObjectsOfType<BoxCollider2D>();
+            Collider2D[] found = cells.Select(cell => all.FirstOrDefault(c => c.transform.position == new Vector3(cell.x, -cell.y, 0) && c.name == cell.id + string.Empty)).ToArray();
+            if (found.All(c => c != null))
             {
                 return found;
             }
             run("wait 0.02");
         }
-        throw new InvalidOperationException("block never loaded");
+        throw new InvalidOperationException("blocks never loaded");
     }
 
     // The money one hit of the block pays.
