@@ -285,7 +285,12 @@ public static class Scenes
     static UpgradeIndicator indicator(string name, Transform parent)
     {
         UpgradeIndicator indicator = ui(name, parent).gameObject.AddComponent<UpgradeIndicator>();
-        indicator.dotHolders = many(5, i => ui(name + "Holder" + i, indicator.transform).gameObject);
+        // Each holder stands inside the one before, so hiding one hides the rest after it.
+        indicator.dotHolders = new GameObject[5];
+        for (int i = 0; i < 5; i++)
+        {
+            indicator.dotHolders[i] = ui(name + "Holder" + i, i == 0 ? indicator.transform : indicator.dotHolders[i - 1].transform).gameObject;
+        }
         indicator.dots = many(5, i => ui(name + "Dot" + i, indicator.dotHolders[i].transform).gameObject);
         return indicator;
     }

@@ -41,6 +41,7 @@ public class ResearchTests
         Assert.Contains("CostPopup(Clone): $250", Play.run("show"));
         // The one upgrade there is was bought: its dot shows and nothing more can be bought.
         Assert.NotNull(GameObject.Find("DrillIndicator0Dot0"));
+        Assert.Null(GameObject.Find("DrillIndicator0Holder1"));
         Play.run("click UpgradeWindow drillUpgradeSpeedButton");
         Assert.Equal(99750, Play.save.money);
 

@@ -9,7 +9,6 @@ namespace MobileAds
     {
         public event Action OnAdOpened;
         public event Action OnAdClosed;
-        public bool showing { get; private set; }
         bool loaded;
 
         public void LoadAd() { loaded = true; }
@@ -22,18 +21,16 @@ namespace MobileAds
                 return;
             }
             loaded = false;
-            showing = true;
             OnAdOpened?.Invoke();
             shown();
         }
 
         protected virtual void shown()
         {
-            showing = false;
             OnAdClosed?.Invoke();
         }
 
-        public void Destroy() { loaded = false; showing = false; }
+        public void Destroy() { loaded = false; }
     }
 
     // A banner stays on screen until it is destroyed.

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { Left, Center, Right }
+    public enum TextAlignmentOptions { Center }
 
     public class TextMeshPro : Component
     {

@@ -303,7 +303,6 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal float resumeAt;
-        internal bool done;
     }
 
     public class MonoBehaviour : Behaviour
@@ -318,10 +317,5 @@ namespace UnityEngine
         public void CancelInvoke() => Runtime.cancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Runtime.cancelInvoke(this, methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.startCoroutine(this, routine);
-    }
-
-    public static class Debug
-    {
-        public static void Log(object message) => Console.Error.WriteLine(message);
     }
 }

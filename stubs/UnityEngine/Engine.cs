@@ -40,7 +40,6 @@ namespace UnityEngine
     {
         internal static Dictionary<string, float> globals = new Dictionary<string, float>();
         public static void SetGlobalFloat(string name, float value) { globals[name] = value; }
-        public static float GetGlobalFloat(string name) => globals.TryGetValue(name, out float v) ? v : 0;
     }
 
     public class Material : Object
@@ -50,7 +49,6 @@ namespace UnityEngine
         public Material() { }
         public Material(Material source) { color = source.color; floats = new Dictionary<string, float>(source.floats); name = source.name; }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
     }
 
     public class Sprite : Object { }
@@ -91,7 +89,7 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { MiddleCenter }
 
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
@@ -111,14 +109,13 @@ namespace UnityEngine
         public float time;
         [System.NonSerialized] public bool isPlaying;
         [System.NonSerialized] bool paused;
-        // The clips played over the others, last first is not kept: only the count and the last.
-        [System.NonSerialized] public AudioClip lastOneShot;
         public void Play() { isPlaying = true; paused = false; }
         public void Stop() { isPlaying = false; paused = false; time = 0; }
         public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
         public void UnPause() { if (paused) { isPlaying = true; paused = false; } }
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
+        // A clip played over the others leaves no state behind.
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public class Camera : Behaviour

@@ -44,8 +44,6 @@ namespace UnityEngine
         // Both ends included, as in Unity.
         public static float value => (next() & 0x7FFFFF) / (float)0x7FFFFF;
 
-        public static float Range(float min, float max) => min + (max - min) * value;
-
         public static int Range(int min, int max) => max <= min ? min : min + (int)(next() % (uint)(max - min));
 
         public static Vector2 insideUnitCircle
