@@ -15,6 +15,14 @@ public class DigTests
         Assert.True(ship.position.y < -10);
         Assert.True(HeroManager.staticHero.moneyFromRun > 0);
 
+        // Only blocks within the camera's reach stand, and a dug block left behind stays gone.
+        int depth = HeroManager.staticHero.depth;
+        Assert.All(Object.FindObjectsOfType<BoxCollider2D>().Where(c => c.transform.parent.GetComponent<LayerManager>() != null),
+            c => Assert.InRange(-c.transform.position.y, depth - 10, depth + 10));
+        LayerManager surface = GameObject.Find("Layer 1").GetComponent<LayerManager>();
+        Assert.DoesNotContain(true, surface.enabledBlocks);
+        Assert.True(surface.destroyedBlocks[100]);
+
         // Holding the pointer down and to the right steers the ship that way.
         Play.run("press 1000 100", "wait 2", "release");
         Assert.True(ship.position.x > 100.5f);

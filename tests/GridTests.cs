@@ -19,6 +19,8 @@ public class GridTests
         Assert.Contains("inventory", Play.run("drag 2:0 290 800"));
         Assert.Contains("grid", Play.run("drag 2:0 684 912"));
         string screen = Play.run("show");
+        // Moved onto the drill, the placed engine goes back to its own cells.
+        Assert.Equal(parts(screen), parts(Play.run("drag 2:0 290 800", "show")));
         Assert.Contains("Stat1: Horsepower: 150", screen);
         Assert.Equal(4, Play.save.placedItems.Count);
         Assert.Equal(2, Play.save.grid[2, 1]);

@@ -14,6 +14,10 @@ static class Play
 
     public static void start()
     {
+        if (dir != null)
+        {
+            Directory.Delete(dir, true);
+        }
         dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Game.Start(dir);
     }
