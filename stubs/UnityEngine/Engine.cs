@@ -104,7 +104,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1;
         public float time;
         [System.NonSerialized] public bool isPlaying;
