@@ -76,22 +76,23 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
 
-            List<Collider2D> moving = new List<Collider2D>();
             List<Collider2D> all = Runtime.colliders.FindAll(live);
+            // Each collider's rigidbody, worked out once for this step.
+            Dictionary<Collider2D, Rigidbody2D> bodyOf = new Dictionary<Collider2D, Rigidbody2D>();
             foreach (Collider2D c in all)
             {
-                if (c.attachedBody != null)
-                {
-                    moving.Add(c);
-                }
+                bodyOf[c] = c.attachedBody;
             }
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
-            foreach (Collider2D a in moving)
+            foreach (Collider2D a in all)
             {
-                Rigidbody2D body = a.attachedBody;
+                if (bodyOf[a] == null)
+                {
+                    continue;
+                }
                 foreach (Collider2D b in all)
                 {
-                    if (b.attachedBody != body && !now.Contains((b, a)) && overlap(a, b))
+                    if (bodyOf[b] != bodyOf[a] && !now.Contains((b, a)) && overlap(a, b))
                     {
                         now.Add((a, b));
                     }
