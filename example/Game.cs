@@ -69,12 +69,20 @@ public static class Game
             case "choose": return choose(w[1], string.Join(" ", w.Skip(2)));
             case "drag": return drag(w[1], new Vector2(float.Parse(w[2], culture), float.Parse(w[3], culture)));
             case "press":
+                if (HeroManager.staticHero == null)
+                {
+                    return "nothing: no ship in scene " + Runtime.scene;
+                }
                 Input.mousePosition = new Vector3(float.Parse(w[1], culture), float.Parse(w[2], culture), 0);
                 Input.mouseButtonHeld = true;
                 HeroManager.staticHero.validateTouch();
                 step();
                 return "pressed at " + Input.mousePosition;
             case "release":
+                if (HeroManager.staticHero == null)
+                {
+                    return "nothing: no ship in scene " + Runtime.scene;
+                }
                 Input.mouseButtonHeld = false;
                 HeroManager.staticHero.unValidateTouch();
                 step();
@@ -84,7 +92,13 @@ public static class Game
                 return "waited " + w[1] + " s";
             case "show": return show();
             case "load":
-                SceneManager.LoadScene(int.Parse(w[1]));
+                // Unity refuses a build index that has no scene and stays where it is.
+                int index = int.Parse(w[1]);
+                if (index < 0 || index >= Scenes.count)
+                {
+                    return "nothing: no scene " + w[1] + " in the build";
+                }
+                SceneManager.LoadScene(index);
                 step();
                 return "loading scene " + w[1];
             case "quit":
@@ -121,6 +135,7 @@ public static class Game
             return "nothing: " + w[1] + " has no " + w[2];
         }
         object[] args = w.Length > 3 ? new[] { Convert.ChangeType(w[3], method.GetParameters()[0].ParameterType, culture) } : null;
+        Application.openedURL = null;
         try
         {
             method.Invoke(target, args);
@@ -131,7 +146,8 @@ public static class Game
             return "error in " + target.GetType().Name + "." + w[2] + ": " + e.InnerException.Message;
         }
         step();
-        return "clicked " + w[1] + ": " + target.GetType().Name + "." + w[2] + "(" + (w.Length > 3 ? w[3] : string.Empty) + ")";
+        return "clicked " + w[1] + ": " + target.GetType().Name + "." + w[2] + "(" + (w.Length > 3 ? w[3] : string.Empty) + ")"
+            + (Application.openedURL != null ? ", opened " + Application.openedURL : string.Empty);
     }
 
     static string choose(string name, string option)
@@ -140,6 +156,14 @@ public static class Game
         if (dropdown == null)
         {
             return "nothing: no active dropdown " + name;
+        }
+        // A tap comes a frame or more after the one before, when the screen has caught up with it.
+        // The upgrade screen covers the dropdown while parts are placed, so a tap can't reach it.
+        step();
+        GameObject blocker = Object.FindObjectOfType<UIManagerUpgrade>()?.dropdownBlocker;
+        if (blocker != null && blocker.activeInHierarchy)
+        {
+            return "nothing: " + name + " is covered by " + blocker.name;
         }
         int index = dropdown.options.FindIndex(o => o.text == option);
         if (index < 0 && !(int.TryParse(option, out index) && index < dropdown.options.Count))

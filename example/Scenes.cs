@@ -16,6 +16,8 @@ public static class Scenes
 
     static readonly string[] typeNames = { "Hull", "Drill", "Engine", "Battery", "Booster" };
     static readonly int[] tierCounts = { 6, 8, 6, 4, 7 };
+    // The scenes in the build, 0 to count - 1.
+    public const int count = 4;
 
     public static void build(int index)
     {

@@ -9,6 +9,7 @@ public class GridTests
     public void PartsDragOffAndOntoFreeCellsAndComeBackWhereTheyWere()
     {
         Play.toUpgradeScreen(true);
+        Assert.StartsWith("nothing", Play.run("press 900 900"));
         Assert.Contains("dragged 2:0 to (540.00, 200.00): inventory", Play.run("drag 2:0 540 200"));
         Assert.Contains("Stat1: Horsepower: 0", Play.run("show"));
         Assert.Equal(3, Play.save.placedItems.Count);

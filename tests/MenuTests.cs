@@ -1,5 +1,4 @@
 using System.IO;
-using UnityEngine;
 using Xunit;
 
 public class MenuTests
@@ -8,6 +7,7 @@ public class MenuTests
     public void SlotsShowTheirSaveOrTheEmptyTextAndCanBeDeleted()
     {
         Play.start();
+        Assert.StartsWith("nothing", Play.run("release"));
         Play.run("click Slot1 startGame 1", "load 0");
         string screen = Play.run("show");
         Assert.Contains("Day1: Day: 1", screen);
@@ -20,9 +20,8 @@ public class MenuTests
         Assert.Contains("Empty1: Empty", Play.run("show"));
         Assert.StartsWith("nothing", Play.run("click Delete1 deleteSave 1"));
 
-        Play.run("click Privacy openPrivacyPopup", "click PrivacyLink openURL");
+        Assert.EndsWith("opened https://privacy.example/privacy-policy/", Play.run("click Privacy openPrivacyPopup", "click PrivacyLink openURL"));
         Assert.Contains("Popup 3", Play.run("show"));
-        Assert.Equal("https://privacy.example/privacy-policy/", Application.openedURL);
     }
 
     [Fact]

@@ -57,6 +57,7 @@ public class ScreenTests
     public void Benchmark03SpawnsItsLabels()
     {
         Play.start();
+        Assert.StartsWith("nothing", Play.run("load 7"));
         string screen = Play.run("load 3", "show");
         Assert.Equal(12, screen.Split('\n').Count(l => l == "New Game Object: @"));
         Assert.All(Object.FindObjectsOfType<TMPro.TextMeshPro>(), t => Assert.Equal(96, t.fontSize));

@@ -64,6 +64,8 @@ public class UpgradeTests
         Play.run("click MainTab1 activateButtonMain 1", "click Unlock0-1 unlockPart", "click MainTab0 activateButtonMain 0");
         Assert.Equal(new[] { "3x3 Hull", "4x4 Hull" }, dropdown.options.ConvertAll(o => o.text));
 
+        // Placed parts cover the dropdown until the grid is cleared.
+        Assert.StartsWith("nothing", Play.run("choose HullDropdown 4x4 Hull"));
         Play.run("click ClearGrid clearGrid", "choose HullDropdown 4x4 Hull");
         Assert.Equal(1, Play.save.selectedHull);
         Assert.Equal(4, Play.save.grid.GetLength(0));
