@@ -63,26 +63,22 @@ public static class Game
 
     static string run(string[] w)
     {
+        if ((w[0] == "press" || w[0] == "release") && HeroManager.staticHero == null)
+        {
+            return "nothing: no ship in scene " + Runtime.scene;
+        }
         switch (w[0])
         {
             case "click": return click(w);
             case "choose": return choose(w[1], string.Join(" ", w.Skip(2)));
             case "drag": return drag(w[1], new Vector2(float.Parse(w[2], culture), float.Parse(w[3], culture)));
             case "press":
-                if (HeroManager.staticHero == null)
-                {
-                    return "nothing: no ship in scene " + Runtime.scene;
-                }
                 Input.mousePosition = new Vector3(float.Parse(w[1], culture), float.Parse(w[2], culture), 0);
                 Input.mouseButtonHeld = true;
                 HeroManager.staticHero.validateTouch();
                 step();
                 return "pressed at " + Input.mousePosition;
             case "release":
-                if (HeroManager.staticHero == null)
-                {
-                    return "nothing: no ship in scene " + Runtime.scene;
-                }
                 Input.mouseButtonHeld = false;
                 HeroManager.staticHero.unValidateTouch();
                 step();
