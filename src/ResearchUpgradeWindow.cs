@@ -250,7 +250,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
         engineInfoTexts[0].text = "Item Size: " + engine.width + "x" + engine.height;
         engineInfoTexts[1].text = "Horsepower: " + engine.acceleration.value.ToString("0.##");
 
-        engineButtonBoxTexts[0].text = "Horsepower: " + engine.acceleration.value.ToString("0") + "/" + engine.acceleration.upgradedValue.ToString("0.##");
+        engineButtonBoxTexts[0].text = "Horsepower: " + engine.acceleration.value.ToString("0.##") + "/" + engine.acceleration.upgradedValue.ToString("0.##");
 
         engineButtonTexts[0].text = "+" + engine.acceleration.step.ToString("0.##");
 

@@ -74,6 +74,7 @@ public class UIManager : MonoBehaviour
         {
             deleteSave(id);
             startGame(id);
+            return;
         }
         // Scene 2 is loaded by build index, so the build order must keep the game scene at index
         // 2.
