@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameItem = StaticGridItem;
 
 /// <summary>
 /// Upgrade window for one research item. Only the panel in windows matching the item's type is
@@ -129,24 +128,24 @@ public class ResearchUpgradeWindow : MonoBehaviour
         // An unknown type leaves typeString empty, and no panel is set up after that.
         switch (connectedItem.itemType)
         {
-            case (hullId):
+            case hullId:
                 typeString = "Hull";
                 break;
-            case (drillId):
+            case drillId:
                 typeString = "Drill";
                 break;
-            case (engineId):
+            case engineId:
                 typeString = "Engine";
                 break;
-            case (batteryId):
+            case batteryId:
                 typeString = "Battery";
                 break;
-            case (boosterId):
+            case boosterId:
                 typeString = "Booster";
                 break;
         }
         // Tier is stored zero-based and shown one-based, e.g. tier 0 displays as "Tier 1".
-        titleText.text = string.Empty + typeString + " Tier " + (connectedItem.tier + 1);
+        titleText.text = typeString + " Tier " + (connectedItem.tier + 1);
 
         if (connectedItem.itemType == hullId)
         {
@@ -179,8 +178,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
 
         // The cast relies on slot hullId of staticGridItems holding only Hull objects. The drill,
         // engine, battery and booster setups make the same assumption for their own types.
-        GameItem gi = Properties.data.savedData.staticGridItems[hullId][connectedItem.tier];
-        Hull hull = (Hull)gi;
+        Hull hull = (Hull)Properties.data.savedData.staticGridItems[hullId][connectedItem.tier];
 
         hullInfoTexts[0].text = "Grid Size: " + hull.gridSize + "x" + hull.gridSize;
         hullInfoTexts[1].text = "Health: " + hull.health.value.ToString("0");
@@ -220,8 +218,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
         drillItemImage.sprite = connectedItem.itemImage.sprite;
         drillItemImage.color = connectedItem.itemImage.color;
 
-        GameItem gi = Properties.data.savedData.staticGridItems[drillId][connectedItem.tier];
-        Drill drill = (Drill)gi;
+        Drill drill = (Drill)Properties.data.savedData.staticGridItems[drillId][connectedItem.tier];
 
         drillInfoTexts[0].text = "Item Size: " + drill.width + "x" + drill.height;
         drillInfoTexts[1].text = "Max Speed: " + drill.maxSpeed.value.ToString("0.##");
@@ -244,8 +241,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
 
         // Indexes by connectedItem.itemType rather than engineId. This is the same thing only
         // because setUpWindow routes here when itemType == engineId.
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Engine engine = (Engine)gi;
+        Engine engine = (Engine)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         engineInfoTexts[0].text = "Item Size: " + engine.width + "x" + engine.height;
         engineInfoTexts[1].text = "Horsepower: " + engine.acceleration.value.ToString("0.##");
@@ -266,8 +262,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
         batteryItemImage.sprite = connectedItem.itemImage.sprite;
         batteryItemImage.color = connectedItem.itemImage.color;
 
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Battery battery = (Battery)gi;
+        Battery battery = (Battery)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         batteryInfoTexts[0].text = "Item Size: " + battery.width + "x" + battery.height;
         batteryInfoTexts[1].text = "Energy: " + battery.energy.value.ToString("0");
@@ -288,8 +283,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
         boosterItemImage.sprite = connectedItem.itemImage.sprite;
         boosterItemImage.color = connectedItem.itemImage.color;
 
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Booster booster = (Booster)gi;
+        Booster booster = (Booster)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         boosterInfoTexts[0].text = "Item Size: " + booster.width + "x" + booster.height;
         boosterInfoTexts[1].text = "Boost Count: " + booster.boostCount.value.ToString("0");
@@ -328,8 +322,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
     /// </summary>
     public void hullUpgradeHealthButton()
     {
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Hull hull = (Hull)gi;
+        Hull hull = (Hull)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         // ItemUpgrade is read from the same hull object that is changed below, so the cost shown
         // in the popup is the value before the redraw.
@@ -348,8 +341,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
 
     public void hullUpgradeRotationSpeedButton()
     {
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Hull hull = (Hull)gi;
+        Hull hull = (Hull)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         ItemUpgrade itemUpgrade = hull.rotationSpeed;
 
@@ -366,8 +358,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
 
     public void hullUpgradeRotationRangeButton()
     {
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Hull hull = (Hull)gi;
+        Hull hull = (Hull)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         ItemUpgrade itemUpgrade = hull.rotationRange;
 
@@ -384,8 +375,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
 
     public void hullUpgradeLightRadiusButton()
     {
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Hull hull = (Hull)gi;
+        Hull hull = (Hull)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         ItemUpgrade itemUpgrade = hull.maxLightRadius;
 
@@ -402,8 +392,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
 
     public void drillUpgradeSpeedButton()
     {
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Drill drill = (Drill)gi;
+        Drill drill = (Drill)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         ItemUpgrade itemUpgrade = drill.maxSpeed;
 
@@ -420,8 +409,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
 
     public void engineAccelerationButton()
     {
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Engine engine = (Engine)gi;
+        Engine engine = (Engine)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         ItemUpgrade itemUpgrade = engine.acceleration;
 
@@ -438,8 +426,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
 
     public void batteryEnergyButton()
     {
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Battery battery = (Battery)gi;
+        Battery battery = (Battery)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         ItemUpgrade itemUpgrade = battery.energy;
 
@@ -463,8 +450,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
 
     public void boosterCountButton()
     {
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Booster booster = (Booster)gi;
+        Booster booster = (Booster)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         ItemUpgrade itemUpgrade = booster.boostCount;
 
@@ -481,8 +467,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
 
     public void boosterSpeedButton()
     {
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Booster booster = (Booster)gi;
+        Booster booster = (Booster)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         ItemUpgrade itemUpgrade = booster.speedAdder;
 
@@ -499,8 +484,7 @@ public class ResearchUpgradeWindow : MonoBehaviour
 
     public void boostTimeButton()
     {
-        GameItem gi = Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
-        Booster booster = (Booster)gi;
+        Booster booster = (Booster)Properties.data.savedData.staticGridItems[connectedItem.itemType][connectedItem.tier];
 
         ItemUpgrade itemUpgrade = booster.boostTime;
 
