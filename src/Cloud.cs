@@ -7,9 +7,9 @@ public class Cloud : MonoBehaviour {
     private void Start()
     {
 
-        float val = 1f + Random.value;
+        float scale = 1f + Random.value;
 
-        transform.localScale = new Vector3(val, val, 1f);
+        transform.localScale = new Vector3(scale, scale, 1f);
 
         step = Random.value * 0.015f;
         if (Random.value > 0.5f)

@@ -277,7 +277,7 @@ public class HeroManager : MonoBehaviour
         {
             // Boosters are used from the last array entry toward the first. With 3 boosts and none
             // used, index 2 fires first, then 1, then 0.
-            int tempBooster = boosts[boosts.Length - 1 - boostsUsed];
+            int firedBooster = boosts[boosts.Length - 1 - boostsUsed];
             boostsUsed++;
             updateBoostText();
             boostButton.interactable = false;
@@ -292,7 +292,7 @@ public class HeroManager : MonoBehaviour
                 boostButtonObject.SetActive(false);
                 shouldSwitchBooster = true;
             }
-            else if (tempBooster != boosts[boosts.Length - 1 - boostsUsed] || boostsUsed >= boosts.Length)
+            else if (firedBooster != boosts[boosts.Length - 1 - boostsUsed] || boostsUsed >= boosts.Length)
             {
                 shouldSwitchBooster = true;
             }
@@ -824,24 +824,24 @@ public class HeroManager : MonoBehaviour
                 }
             }
 
-            float temp = defaultSize + sizeIncrease;
+            float targetSize = defaultSize + sizeIncrease;
             // The size grows by 0.1 per step but shrinks by only 0.025, so the big-booster pickup
             // pops quickly and then eases back.
-            if (size < temp)
+            if (size < targetSize)
             {
                 size += 0.1f;
-                if (size > temp)
+                if (size > targetSize)
                 {
-                    size = temp;
+                    size = targetSize;
                 }
             }
 
-            if (size > temp)
+            if (size > targetSize)
             {
                 size -= 0.025f;
-                if (size < temp)
+                if (size < targetSize)
                 {
-                    size = temp;
+                    size = targetSize;
                 }
             }
 
@@ -977,8 +977,8 @@ public class HeroManager : MonoBehaviour
 
         moneyFromRun += money;
         Properties.data.savedData.money += money;
-        GameObject temp = Instantiate(moneyPopupPrefab, blockPos + new Vector3(0, 0, -1), Quaternion.identity, trash.transform);
-        temp.GetComponent<TextMesh>().text = "$" + Utility.numToWord(money) + string.Empty;
+        GameObject popup = Instantiate(moneyPopupPrefab, blockPos + new Vector3(0, 0, -1), Quaternion.identity, trash.transform);
+        popup.GetComponent<TextMesh>().text = "$" + Utility.numToWord(money);
 
         audioSource.PlayOneShot(audioClips[2], 1);
 
@@ -991,7 +991,7 @@ public class HeroManager : MonoBehaviour
 
         audioSource.PlayOneShot(audioClips[0], 1);
         moneyFromRunDisplayed += money;
-        moneyText.text = string.Empty + Utility.numToWord(moneyFromRunDisplayed);
+        moneyText.text = Utility.numToWord(moneyFromRunDisplayed);
     }
 
     public void takeDamage(float damage, AudioClip audioClip, float volume, float mag, float rough, float fadeIn, float fadeOut)
@@ -1008,8 +1008,8 @@ public class HeroManager : MonoBehaviour
             health -= damage;
             setHealth(health);
 
-            GameObject temp = Instantiate(healthPopupPrefab, transform.position + new Vector3(0, 0, -2), Quaternion.identity, trash.transform);
-            temp.GetComponent<TextMesh>().text = "-" + damage + string.Empty;
+            GameObject popup = Instantiate(healthPopupPrefab, transform.position + new Vector3(0, 0, -2), Quaternion.identity, trash.transform);
+            popup.GetComponent<TextMesh>().text = "-" + damage;
         }
 
         audioSource.PlayOneShot(audioClip, volume);
@@ -1038,7 +1038,7 @@ public class HeroManager : MonoBehaviour
         // The divisor is integer division, 3300/30 = 110, so at depth 550 each dirt block takes an
         // extra 5 off the speed. This is set to 0 near the bottom of the world.
         float depthSpeedLimiter = ((float)depth / (3300 / 30));// (3300 / 30) 3300 = 95 % of the way thru depth 30 = avg loss of speed per 0.25f
-        float tempSpeed = speed; //20 - 275 currently
+        float speedBeforeHit = speed; //20 - 275 currently
 
         if (depth >= 1555 + 2)
         {
@@ -1215,20 +1215,20 @@ public class HeroManager : MonoBehaviour
             {
                 speed = -1;
             }
-            float tempDamage = 100;
+            float damage = 100;
             // Blocks within 3 of either side edge also deal 20% of maxHealth as extra damage.
             if (col.transform.position.x < 3 || col.transform.position.x > 197)
             {
-                tempDamage += maxHealth * 0.20f;
+                damage += maxHealth * 0.20f;
             }
-            takeDamage(tempDamage, audioClips[4], 0.95f, 10, 10, 0.1f, 0.25f);
+            takeDamage(damage, audioClips[4], 0.95f, 10, 10, 0.1f, 0.25f);
         }
         else if (col.name == "21")
         { //healthpack
 
-            GameObject tempHealthPopup = Instantiate(healthPopupPrefab, transform.position + new Vector3(0, 0, -2), Quaternion.identity, trash.transform);
-            TextMesh healthPopup = tempHealthPopup.GetComponent<TextMesh>();
-            healthPopup.text = "+" + (maxHealth / 10f) + string.Empty;
+            GameObject healthPopupObject = Instantiate(healthPopupPrefab, transform.position + new Vector3(0, 0, -2), Quaternion.identity, trash.transform);
+            TextMesh healthPopup = healthPopupObject.GetComponent<TextMesh>();
+            healthPopup.text = "+" + (maxHealth / 10f);
             healthPopup.color = Utility.color(0, 255, 33, 1);
 
             worldGen.worldNum[(int)col.transform.position.x, -(int)(col.transform.position.y)] = 255;
@@ -1257,9 +1257,9 @@ public class HeroManager : MonoBehaviour
         else if (col.name == "23")
         { //battery
 
-            GameObject tempHealthPopup = Instantiate(healthPopupPrefab, transform.position + new Vector3(0, 0, -2), Quaternion.identity, trash.transform);
-            TextMesh healthPopup = tempHealthPopup.GetComponent<TextMesh>();
-            healthPopup.text = "+" + 100 + string.Empty;
+            GameObject healthPopupObject = Instantiate(healthPopupPrefab, transform.position + new Vector3(0, 0, -2), Quaternion.identity, trash.transform);
+            TextMesh healthPopup = healthPopupObject.GetComponent<TextMesh>();
+            healthPopup.text = "+" + 100;
             healthPopup.color = Utility.color(21, 0, 255, 1);
 
             worldGen.worldNum[(int)col.transform.position.x, -(int)(col.transform.position.y)] = 255;
@@ -1391,7 +1391,7 @@ public class HeroManager : MonoBehaviour
         // Some speed is given back after a hit. The clamp's upper bound is the speed lost in this
         // call, so a hit never ends faster than before it. When speed did not drop, the bound is 0
         // and nothing is added.
-        speed += Mathf.Clamp(((acceleration / 10) / 50), 0, tempSpeed - speed);
+        speed += Mathf.Clamp(((acceleration / 10) / 50), 0, speedBeforeHit - speed);
         if (speed > maxSpeed)
         {
             speed = maxSpeed;

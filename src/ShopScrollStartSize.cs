@@ -29,9 +29,9 @@ public class ShopScrollStartSize : MonoBehaviour
     {
         // The x size is 90% of screen width and the y size is a quarter of that. For example, at
         // width 1000 the size is 900 by 225, so the height follows width, not screen height.
-        float height = Screen.width * 0.9f;
-        float width = Screen.width * .9f * 0.25f;
+        float width = Screen.width * 0.9f;
+        float height = Screen.width * .9f * 0.25f;
 
-        GetComponent<RectTransform>().sizeDelta = new Vector2(height, width);
+        GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
     }
 }

@@ -310,7 +310,7 @@ public class UIManagerUpgrade : MonoBehaviour {
         // This stays -1 and maxSpeed stays 0 when no drill is placed, which nextDay rejects.
         int installedDrill = -1;
 
-        List<int> boostDragsList = new List<int>();
+        List<int> boostTiers = new List<int>();
 
         for (int i = 0; i < placedItems.transform.childCount; i++) {
             GridItem it = placedItems.transform.GetChild(i).GetComponent<GridItem>();
@@ -335,7 +335,7 @@ public class UIManagerUpgrade : MonoBehaviour {
                 // boostCount 2 and a tier-0 booster with 1 give [0,1,1] after sorting.
                 for (int  j = 0; j < currentBooster.boostCount.value; j++)
                 {
-                    boostDragsList.Add(it.itemTier);
+                    boostTiers.Add(it.itemTier);
                 }
              }
             else {
@@ -348,23 +348,23 @@ public class UIManagerUpgrade : MonoBehaviour {
         Properties.data.savedData.acceleration = acceleration;
         Properties.data.savedData.maxEnergy = energy;
         Properties.data.savedData.installedDrill = installedDrill;
-        Properties.data.savedData.boosts = boostDragsList.ToArray();
+        Properties.data.savedData.boosts = boostTiers.ToArray();
         System.Array.Sort(Properties.data.savedData.boosts);
         // Becomes true only when the boosts hold at least two different tiers. Popup 10 is then
         // shown once for the whole save.
-        bool allSame = false;
+        bool mixedTiers = false;
         if (Properties.data.savedData.boosts.Length > 0)
         {
             int check = Properties.data.savedData.boosts[0];
             for (int a = 0; a < Properties.data.savedData.boosts.Length; a++)
             {
                 if (Properties.data.savedData.boosts[a] != check)
-                    allSame = true;
+                    mixedTiers = true;
 
                 check = Properties.data.savedData.boosts[a];
             }
         }
-        if (!Properties.data.savedData.hasShownBoosterPopup && allSame)
+        if (!Properties.data.savedData.hasShownBoosterPopup && mixedTiers)
         {
             Properties.data.savedData.hasShownBoosterPopup = true;
             ErrorPopup.p.openPopup(10);

@@ -60,7 +60,7 @@ public class UIMangerGame : MonoBehaviour {
         }
         daysCompleteText.text = "Day " + Properties.data.savedData.day + " Complete";
         moneyText.text = "$" + Utility.numToWordFull(HeroManager.staticHero.moneyFromRun);
-        depthReachedText.text = "" + HeroManager.staticHero.depthString;
+        depthReachedText.text = HeroManager.staticHero.depthString;
     }
 
     public void loadScene(int sceneId)
