@@ -283,7 +283,7 @@ public class WorldGen : MonoBehaviour
     {
         // The int overload of Random.Range excludes the max, so a line has 10..19 blocks and spans
         // up to 95 rows.
-        int totalBlocks = (int)Random.Range(10, 20);
+        int totalBlocks = Random.Range(10, 20);
 
         for (int a = 0; a < totalBlocks; a++)
         {
@@ -605,7 +605,7 @@ public class WorldGen : MonoBehaviour
                 if (Random.value < 0.02f)
                 {
                     if (Random.value < 0.5f) { generateOrePocket(x, y, 6, 6, 0.9f, 0.05f); } //circlish
-                    else { generateOrePocket(x, y, new Vector3(1f, 0.25f), 6, 6, 0.8f, 0.05f); } //oblong
+                    else { generateOrePocket(x, y, new Vector2(1f, 0.25f), 6, 6, 0.8f, 0.05f); } //oblong
 
                     if (Random.value < 0.25f) { placeSizeAbove(x, y); }
                 }
@@ -639,19 +639,19 @@ public class WorldGen : MonoBehaviour
                 {
                     // Cobalt veins are random walks. The budget is 100..149, 20..24 or 10..14
                     // blocks, by tier.
-                    generateOrePocket3(x, y, -1, 5, 5, Random.Range(100, 150));
+                    generateOreWalk(x, y, -1, 5, 5, Random.Range(100, 150));
 
                     if (Random.value < 0.25f) { placeSizeAbove(x, y); }
                 }
                 else if (Random.value < 0.1f)
                 {
-                    generateOrePocket3(x, y, -1, 5, 5, Random.Range(20, 25));
+                    generateOreWalk(x, y, -1, 5, 5, Random.Range(20, 25));
 
                     if (Random.value < 0.125f) { placeSizeAbove(x, y); }
                 }
                 else
                 {
-                    generateOrePocket3(x, y, -1, 5, 5, Random.Range(10, 15));
+                    generateOreWalk(x, y, -1, 5, 5, Random.Range(10, 15));
 
                     if (Random.value < 0.025f) { placeSizeAbove(x, y); }
                 }
@@ -673,19 +673,19 @@ public class WorldGen : MonoBehaviour
                 {
                     // Rainbow veins are noodles. The noodle length and total budget are 15/100,
                     // 7/40 and 5/15 by tier.
-                    generateOrePocket2(x, y, 7, 7, 15, 100);
+                    generateOreNoodle(x, y, 7, 7, 15, 100);
 
                     if (Random.value < 0.25f) { placeSizeAbove(x, y); }
                 }
                 else if (Random.value < 0.05f)
                 {
-                    generateOrePocket2(x, y, 7, 7, 7, 40);
+                    generateOreNoodle(x, y, 7, 7, 7, 40);
 
                     if (Random.value < 0.125f) { placeSizeAbove(x, y); }
                 }
                 else
                 {
-                    generateOrePocket2(x, y, 7, 7, 5, 15);
+                    generateOreNoodle(x, y, 7, 7, 5, 15);
 
                     if (Random.value < 0.025f) { placeSizeAbove(x, y); }
                 }
@@ -771,10 +771,10 @@ public class WorldGen : MonoBehaviour
         }
     }
 
-    private void generateOrePocket2(int x, int y, byte dirtId, byte stoneId, int noodleBlocks, int blocks)
+    private void generateOreNoodle(int x, int y, byte dirtId, byte stoneId, int noodleBlocks, int blocks)
     {
         int remainingBlocks = blocks;
-        generateOrePocket2(x, y, -1, dirtId, stoneId, noodleBlocks, noodleBlocks, ref remainingBlocks);
+        generateOreNoodle(x, y, -1, dirtId, stoneId, noodleBlocks, noodleBlocks, ref remainingBlocks);
     }
 
     /// <summary>
@@ -783,7 +783,7 @@ public class WorldGen : MonoBehaviour
     /// chance and restores the full noodle length. blocks is passed by ref, so every branch draws
     /// from one shared total budget.
     /// </summary>
-    private void generateOrePocket2(int x, int y, int lastSpread, byte dirtId, byte stoneId, int maxNoodleBlocks, int noodleBlocks, ref int blocks)
+    private void generateOreNoodle(int x, int y, int lastSpread, byte dirtId, byte stoneId, int maxNoodleBlocks, int noodleBlocks, ref int blocks)
     {
         blocks--;
 
@@ -802,11 +802,11 @@ public class WorldGen : MonoBehaviour
             {
                 if (lastSpread == 0 || lastSpread == -1)
                 {
-                    generateOrePocket2(x + 1, y, 0, dirtId, stoneId, maxNoodleBlocks, --noodleBlocks, ref blocks);
+                    generateOreNoodle(x + 1, y, 0, dirtId, stoneId, maxNoodleBlocks, --noodleBlocks, ref blocks);
                 }
                 else if (Random.value < 0.25f)
                 {
-                    generateOrePocket2(x + 1, y, 0, dirtId, stoneId, maxNoodleBlocks, maxNoodleBlocks, ref blocks);
+                    generateOreNoodle(x + 1, y, 0, dirtId, stoneId, maxNoodleBlocks, maxNoodleBlocks, ref blocks);
                 }
             }
         }
@@ -816,11 +816,11 @@ public class WorldGen : MonoBehaviour
             {
                 if (lastSpread == 1 || lastSpread == -1)
                 {
-                    generateOrePocket2(x, y + 1, 1, dirtId, stoneId, maxNoodleBlocks, --noodleBlocks, ref blocks);
+                    generateOreNoodle(x, y + 1, 1, dirtId, stoneId, maxNoodleBlocks, --noodleBlocks, ref blocks);
                 }
                 else if (Random.value < 0.25f)
                 {
-                    generateOrePocket2(x, y + 1, 1, dirtId, stoneId, maxNoodleBlocks, maxNoodleBlocks, ref blocks);
+                    generateOreNoodle(x, y + 1, 1, dirtId, stoneId, maxNoodleBlocks, maxNoodleBlocks, ref blocks);
                 }
             }
         }
@@ -830,11 +830,11 @@ public class WorldGen : MonoBehaviour
             {
                 if (lastSpread == 2 || lastSpread == -1)
                 {
-                    generateOrePocket2(x - 1, y, 2, dirtId, stoneId, maxNoodleBlocks, --noodleBlocks, ref blocks);
+                    generateOreNoodle(x - 1, y, 2, dirtId, stoneId, maxNoodleBlocks, --noodleBlocks, ref blocks);
                 }
                 else if (Random.value < 0.25f)
                 {
-                    generateOrePocket2(x - 1, y, 2, dirtId, stoneId, maxNoodleBlocks, maxNoodleBlocks, ref blocks);
+                    generateOreNoodle(x - 1, y, 2, dirtId, stoneId, maxNoodleBlocks, maxNoodleBlocks, ref blocks);
                 }
             }
         }
@@ -844,11 +844,11 @@ public class WorldGen : MonoBehaviour
             {
                 if (lastSpread == 3 || lastSpread == -1)
                 {
-                    generateOrePocket2(x, y - 1, 3, dirtId, stoneId, maxNoodleBlocks, --noodleBlocks, ref blocks);
+                    generateOreNoodle(x, y - 1, 3, dirtId, stoneId, maxNoodleBlocks, --noodleBlocks, ref blocks);
                 }
                 else if (Random.value < 0.25f)
                 {
-                    generateOrePocket2(x, y - 1, 3, dirtId, stoneId, maxNoodleBlocks, maxNoodleBlocks, ref blocks);
+                    generateOreNoodle(x, y - 1, 3, dirtId, stoneId, maxNoodleBlocks, maxNoodleBlocks, ref blocks);
                 }
             }
         }
@@ -858,7 +858,7 @@ public class WorldGen : MonoBehaviour
     /// A single random walk of at most blocks cells. Unlike the noodle version, the budget is
     /// passed by value, so each call owns its remaining count.
     /// </summary>
-    private void generateOrePocket3(int x, int y, int lastSpread, byte dirtId, byte stoneId, int blocks)
+    private void generateOreWalk(int x, int y, int lastSpread, byte dirtId, byte stoneId, int blocks)
     {
         blocks--;
 
@@ -873,44 +873,44 @@ public class WorldGen : MonoBehaviour
                 // When the roll points back the way the walk came, it re-rolls at the same cell
                 // with blocks + 1. The extra one cancels the decrement at the top, so the re-roll
                 // costs nothing.
-                if (lastSpread == 2) { generateOrePocket3(x, y, lastSpread, dirtId, stoneId, blocks + 1); }
+                if (lastSpread == 2) { generateOreWalk(x, y, lastSpread, dirtId, stoneId, blocks + 1); }
                 else if (x + 1 < width)
                 {
                     // When the chosen neighbour is not fillable, no call is made and the whole
                     // walk ends here.
                     if (worldNum[x + 1, y] == 0 || worldNum[x + 1, y] == 9 || worldNum[x + 1, y] == dirtId || worldNum[x + 1, y] == stoneId)
                     {
-                        generateOrePocket3(x + 1, y, 0, dirtId, stoneId, blocks);
+                        generateOreWalk(x + 1, y, 0, dirtId, stoneId, blocks);
                     }
                 }
                 break;
             case 1:
-                if (lastSpread == 3) { generateOrePocket3(x, y, lastSpread, dirtId, stoneId, blocks + 1); }
+                if (lastSpread == 3) { generateOreWalk(x, y, lastSpread, dirtId, stoneId, blocks + 1); }
                 else if (y + 1 < depth)
                 {
                     if (worldNum[x, y + 1] == 0 || worldNum[x, y + 1] == 9 || worldNum[x, y + 1] == dirtId || worldNum[x, y + 1] == stoneId)
                     {
-                        generateOrePocket3(x, y + 1, 1, dirtId, stoneId, blocks);
+                        generateOreWalk(x, y + 1, 1, dirtId, stoneId, blocks);
                     }
                 }
                 break;
             case 2:
-                if (lastSpread == 0) { generateOrePocket3(x, y, lastSpread, dirtId, stoneId, blocks + 1); }
+                if (lastSpread == 0) { generateOreWalk(x, y, lastSpread, dirtId, stoneId, blocks + 1); }
                 else if (x - 1 >= 0)
                 {
                     if (worldNum[x - 1, y] == 0 || worldNum[x - 1, y] == 9 || worldNum[x - 1, y] == dirtId || worldNum[x - 1, y] == stoneId)
                     {
-                        generateOrePocket3(x - 1, y, 2, dirtId, stoneId, blocks);
+                        generateOreWalk(x - 1, y, 2, dirtId, stoneId, blocks);
                     }
                 }
                 break;
             case 3:
-                if (lastSpread == 1) { generateOrePocket3(x, y, lastSpread, dirtId, stoneId, blocks + 1); }
+                if (lastSpread == 1) { generateOreWalk(x, y, lastSpread, dirtId, stoneId, blocks + 1); }
                 else if (y - 1 >= 1)
                 {
                     if (worldNum[x, y - 1] == 0 || worldNum[x, y - 1] == 9 || worldNum[x, y - 1] == dirtId || worldNum[x, y - 1] == stoneId)
                     {
-                        generateOrePocket3(x, y - 1, 3, dirtId, stoneId, blocks);
+                        generateOreWalk(x, y - 1, 3, dirtId, stoneId, blocks);
                     }
                 }
                 break;
