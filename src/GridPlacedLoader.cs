@@ -30,7 +30,7 @@ public class GridPlacedLoader : MonoBehaviour
 
     public void saveItem(GridItem gridItem)
     {
-        Vector2 uiPos = gridItem.convertScreenPointToUI(((RectTransform)gridItem.GetComponent<RectTransform>()).position);
+        Vector2 uiPos = gridItem.convertScreenPointToUI(gridItem.GetComponent<RectTransform>().position);
         Properties.data.savedData.placedItems.Add(new SavedItem(uiPos.x, uiPos.y, gridItem.itemType, gridItem.itemTier));
     }
 

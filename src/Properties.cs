@@ -49,8 +49,7 @@ public class Properties : MonoBehaviour
         BinaryFormatter bf = new BinaryFormatter();
         FileStream file = File.Create(Application.persistentDataPath + "/" + saveFile + ".dat");
 
-        SaveData saveData = pSavedData;
-        bf.Serialize(file, saveData);
+        bf.Serialize(file, pSavedData);
 
         file.Close();
     }
@@ -63,8 +62,7 @@ public class Properties : MonoBehaviour
             FileStream file = File.Open(Application.persistentDataPath + "/" + saveFile + ".dat", FileMode.Open);
             try
             {
-                SaveData data = (SaveData)bf.Deserialize(file);
-                pSavedData = data;
+                pSavedData = (SaveData)bf.Deserialize(file);
             }
             catch (SerializationException e)
             {

@@ -32,11 +32,11 @@ public class ResearchItem : MonoBehaviour
         unlockPartText.text = "UnlockAnd\nBuyPart" + "\n$" + 0;
         upgradeWindowObject = GameObject.Find("UpgradeWindowMainParent").transform.GetChild(0).gameObject;
         upgradeWindow = upgradeWindowObject.GetComponent<ResearchUpgradeWindow>();
-        if(itemType == 0)
+        if(itemType == hullId)
         {
-            if(Properties.data.savedData.staticGridItems[0][tier].isUnlocked)
+            if(Properties.data.savedData.staticGridItems[hullId][tier].isUnlocked)
                 enableUnlockedPart();
-            unlockPartText.text = "UnlockAnd\nBuyPart\n$" + Utility.numToWord(Properties.data.savedData.staticGridItems[0][tier].cost);
+            unlockPartText.text = "UnlockAnd\nBuyPart\n$" + Utility.numToWord(Properties.data.savedData.staticGridItems[hullId][tier].cost);
             
         }
         else
@@ -52,9 +52,9 @@ public class ResearchItem : MonoBehaviour
 
     public void updateText()
     {
-        if(itemType == 0)
+        if(itemType == hullId)
         {
-            Hull item = (Hull)Properties.data.savedData.staticGridItems[0][tier];
+            Hull item = (Hull)Properties.data.savedData.staticGridItems[hullId][tier];
             texts[0].text = "Grid Size: " + item.gridSize + "x" + item.gridSize;
             texts[1].text = "Health: " + item.health.value.ToString("0");
             texts[2].text = "Rotation Speed: " + item.rotationSpeed.value.ToString("0.#");
@@ -62,7 +62,7 @@ public class ResearchItem : MonoBehaviour
             texts[4].text = "Light Radius: " + item.maxLightRadius.value.ToString("0.#");
             texts[5].text = "Energy: " + item.energy.ToString("0");
         }
-        else if(itemType == 1)
+        else if(itemType == drillId)
         {
             Drill item = (Drill)Properties.data.savedData.staticGridItems[itemType][tier];
             texts[0].text = "Item Size: " + item.width + "x" + item.height;
@@ -70,21 +70,21 @@ public class ResearchItem : MonoBehaviour
             texts[2].text = "\"" + item.name + "\"";
 
         }
-        else if (itemType == 2)
+        else if (itemType == engineId)
         {
             Engine item = (Engine)Properties.data.savedData.staticGridItems[itemType][tier];
             texts[0].text = "Item Size: " + item.width + "x" + item.height;
             texts[1].text = "Horsepower: " + item.acceleration.value.ToString("0");
 
         }
-        else if (itemType == 3)
+        else if (itemType == batteryId)
         {
             Battery item = (Battery)Properties.data.savedData.staticGridItems[itemType][tier];
             texts[0].text = "Item Size: " + item.width + "x" + item.height;
             texts[1].text = "Energy: " + item.energy.value.ToString("0");
 
         }
-        else if (itemType == 4)
+        else if (itemType == boosterId)
         {
             Booster item = (Booster)Properties.data.savedData.staticGridItems[itemType][tier];
             texts[0].text = "Item Size: " + item.width + "x" + item.height;
@@ -102,7 +102,7 @@ public class ResearchItem : MonoBehaviour
             Properties.data.savedData.staticGridItems[itemType][tier].isUnlocked = true;
             enableUnlockedPart();
             GameObject.Find("Main Camera").GetComponent<AudioSource>().PlayOneShot(sound);
-            if (Properties.data.savedData.tutorialComplete && !Properties.data.savedData.hasShownBuyPartReminder && itemType != 0)
+            if (Properties.data.savedData.tutorialComplete && !Properties.data.savedData.hasShownBuyPartReminder && itemType != hullId)
             {
                 Properties.data.savedData.hasShownBuyPartReminder = true;
                 ErrorPopup.p.openPopup(14);

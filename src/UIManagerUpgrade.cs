@@ -280,12 +280,12 @@ public class UIManagerUpgrade : MonoBehaviour {
         
         // Every slot in statsTexts has a fixed stat, so the array needs at least 8 entries in this
         // order.
-        Hull hull = ((Hull)Properties.data.savedData.staticGridItems[hullId][Properties.data.savedData.selectedHull]);
+        Hull hull = (Hull)Properties.data.savedData.staticGridItems[hullId][Properties.data.savedData.selectedHull];
       
 
         statsTexts[4].text = "Health: " + hull.health.value.ToString("0");
-        statsTexts[2].text = "Rotation Speed: " + (hull.rotationSpeed.value).ToString("0.#");
-        statsTexts[3].text = "Rotation Range: ±" + (hull.rotationRange.value).ToString("0.#") + "°";
+        statsTexts[2].text = "Rotation Speed: " + hull.rotationSpeed.value.ToString("0.#");
+        statsTexts[3].text = "Rotation Range: ±" + hull.rotationRange.value.ToString("0.#") + "°";
         statsTexts[6].text = "Light Radius: " + hull.maxLightRadius.value.ToString("0.#");
 
         statsTexts[0].text = "Max Speed: " + Properties.data.savedData.maxSpeed.ToString("0.#");
@@ -326,11 +326,11 @@ public class UIManagerUpgrade : MonoBehaviour {
             else if (it.itemType == engineId) {
                 acceleration += ((Engine)Properties.data.savedData.staticGridItems[engineId][it.itemTier]).acceleration.value;
             }
-            else if ((it.itemType == batteryId)) {
-                energy += (((Battery)Properties.data.savedData.staticGridItems[batteryId][it.itemTier]).energy.value);
+            else if (it.itemType == batteryId) {
+                energy += ((Battery)Properties.data.savedData.staticGridItems[batteryId][it.itemTier]).energy.value;
             }
             else if (it.itemType == boosterId) {
-                Booster currentBooster = ((Booster)Properties.data.savedData.staticGridItems[boosterId][it.itemTier]);
+                Booster currentBooster = (Booster)Properties.data.savedData.staticGridItems[boosterId][it.itemTier];
                 // Each booster adds its tier once per boost. For example, a tier-1 booster with
                 // boostCount 2 and a tier-0 booster with 1 give [0,1,1] after sorting.
                 for (int  j = 0; j < currentBooster.boostCount.value; j++)
